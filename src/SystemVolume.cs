@@ -102,7 +102,7 @@ namespace ConsoleApplication2
                             }
                             if (rec[index].ContainsVolume)
                             {
-                                rec[index].Volume = volume > rec[0].VolumeMax ? rec[0].VolumeMax : volume < rec[0].VolumeMin ? rec[0].VolumeMin : volume;
+                                rec[index].Volume = volume > rec[index].VolumeMax ? rec[index].VolumeMax : volume < rec[index].VolumeMin ? rec[index].VolumeMin : volume;
                                 break;
                             }
                         }

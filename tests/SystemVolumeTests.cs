@@ -11,7 +11,7 @@ namespace ConsoleApplication2
         private static readonly string MixerFile = Path.Combine(AppContext.BaseDirectory, "mixer.txt");
 
         private const string Play = "#d|t\nA|PLAYBACK|Master|9|0|65535|1|\nA|PLAYBACK|Wave|9|0|255|1|\nA|PLAYBACK|Mic|9|0|100|0|\nA|PLAYBACK|麥克風|9|0|100|0|\nA|PLAYBACK|CD|9|0|100||\n";
-        private const string Rec = "A|RECORDING|Line In|9|0|65535|0|1\nA|RECORDING|Mic|9|0|65535|1|0\n";
+        private const string Rec = "A|RECORDING|Line In|9|0|65535|0|1\nA|RECORDING|Mic|9|0|100|1|0\n";
         private const string Other = "B|PLAYBACK|Out|9|0|100|1|\nB|RECORDING|In|9|0|100|1|1\n";
         private const string Names = "deviceId: A\ndeviceId: B\n";
 
@@ -36,7 +36,7 @@ namespace ConsoleApplication2
         public void RecordingSelectsAndSetsMicrophone()
         {
             Assert.Equal(Names, Run(Play + Rec + Other, "RECORDING", "500"));
-            Assert.Equal(Play + "A|RECORDING|Line In|9|0|65535|0|0\nA|RECORDING|Mic|500|0|65535|0|1\n" + Other, File.ReadAllText(MixerFile));
+            Assert.Equal(Play + "A|RECORDING|Line In|9|0|65535|0|0\nA|RECORDING|Mic|100|0|100|0|1\n" + Other, File.ReadAllText(MixerFile));
         }
 
         // No microphone line has a volume control: line 0 gets the level, and keeps the selection
