@@ -31,17 +31,17 @@ namespace ConsoleApplication2
 
         private void setVolume(string deviceType, int volume)
         {
-            AudioMixer.Mixers mixerPros = new AudioMixer.Mixers();
-            for (int index = 0; index < mixerPros.Playback.Devices.Count; ++index)
+            AudioMixer.Mixers mixers = new AudioMixer.Mixers();
+            for (int index = 0; index < mixers.Playback.Devices.Count; ++index)
             {
-                Console.WriteLine("deviceId: " + mixerPros.Playback.Devices[index].MixerName);
+                Console.WriteLine("deviceId: " + mixers.Playback.Devices[index].MixerName);
             }
             // Any other type string matches neither branch, so nothing is changed after the device
             // names are printed.
             if (deviceType.Equals("PLAYBACK"))
             {
-                mixerPros.Playback.DeviceId = -1;
-                AudioMixer.MixerLines ple = mixerPros.Playback.UserLines;
+                mixers.Playback.DeviceId = -1;
+                AudioMixer.MixerLines ple = mixers.Playback.UserLines;
                 if (ple.Count > 0)
                 {
                     if (ple[0].ContainsVolume)
@@ -81,8 +81,8 @@ namespace ConsoleApplication2
             }
             else if (deviceType.Equals("RECORDING"))
             {
-                mixerPros.Recording.DeviceId = -1;
-                AudioMixer.MixerLines rec = mixerPros.Recording.UserLines;
+                mixers.Recording.DeviceId = -1;
+                AudioMixer.MixerLines rec = mixers.Recording.UserLines;
                 if (rec.Count > 0)
                 {
                     bool foundMic = false;
