@@ -41,39 +41,39 @@ namespace ConsoleApplication2
             if (deviceType.Equals("PLAYBACK"))
             {
                 mixers.Playback.DeviceId = -1;
-                AudioMixer.MixerLines ple = mixers.Playback.UserLines;
-                if (ple.Count > 0)
+                AudioMixer.MixerLines playback = mixers.Playback.UserLines;
+                if (playback.Count > 0)
                 {
-                    if (ple[0].ContainsVolume)
+                    if (playback[0].ContainsVolume)
                     {
                         // Clamps the requested level into the line's own range. For example, with
                         // a range of 0..65535, a request of 70000 becomes 65535 and -5 becomes 0.
-                        ple[0].Volume = volume > ple[0].VolumeMax ? ple[0].VolumeMax : volume < ple[0].VolumeMin ? ple[0].VolumeMin : volume;
+                        playback[0].Volume = volume > playback[0].VolumeMax ? playback[0].VolumeMax : volume < playback[0].VolumeMin ? playback[0].VolumeMin : volume;
                     }
-                    if (ple[0].ContainsMute)
+                    if (playback[0].ContainsMute)
                     {
-                        ple[0].Mute = false;
+                        playback[0].Mute = false;
                     }
                     // Line 0 is treated as the master. Every other line is turned to full so that
                     // the master alone sets the output level.
-                    for (int index = 1; index < ple.Count; ++index)
+                    for (int index = 1; index < playback.Count; ++index)
                     {
-                        if (ple[index].ContainsVolume)
+                        if (playback[index].ContainsVolume)
                         {
-                            ple[index].Volume = ple[index].VolumeMax;
+                            playback[index].Volume = playback[index].VolumeMax;
                         }
-                        if (ple[index].Name.ToUpper().StartsWith("WAVE") && ple[index].ContainsMute)
+                        if (playback[index].Name.ToUpper().StartsWith("WAVE") && playback[index].ContainsMute)
                         {
-                            ple[index].Mute = false;
+                            playback[index].Mute = false;
                         }
                         // Names are compared in upper case against both English and Chinese
                         // prefixes, so localized line names also match. Microphone lines are muted
                         // for playback.
-                        if (ple[index].Name.ToUpper().StartsWith("MIC") || ple[index].Name.ToUpper().StartsWith("麥克風"))
+                        if (playback[index].Name.ToUpper().StartsWith("MIC") || playback[index].Name.ToUpper().StartsWith("麥克風"))
                         {
-                            if (ple[index].ContainsMute)
+                            if (playback[index].ContainsMute)
                             {
-                                ple[index].Mute = true;
+                                playback[index].Mute = true;
                             }
                         }
                     }
